@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace msclr.interop
+{
+    internal class context_node_base
+    {
+        /// <summary>
+        /// This flag is static and shared by every node type, so changing it affects all of them.
+        /// </summary>
+        public static bool _Needs_Context = true;
+    }
+
+    // Manage the context life time:
+    // - create, keep and destroy the allocated marshal_context
+    internal partial class marshal_context : IDisposable
+    {
+        /// <summary>
+        /// Each entry owns native memory that is freed when the context is disposed. Pointers from
+        /// MarshalUnicode and MarshalAnsi are only valid until then.
+        /// </summary>
+        internal readonly LinkedList<object> _clean_up_list = new LinkedList<object>();
+
+        public unsafe char* MarshalUnicode(ref string _from)
+        {
+            char* s = UnicodeMarshaler.marshal_as(ref _from, _clean_up_list);
+            return s;
+        }
+
+        public unsafe sbyte* MarshalAnsi(ref string _from)
+        {
+            sbyte* s = AnsiMarshaler.marshal_as(ref _from, _clean_up_list);
+            return s;
+        }
+
+        void _cleanup()
+        {
+            IDisposable pDisp;
+
+            // Entries that are not IDisposable are skipped silently. The list is not cleared
+            // afterward, so a second Dispose walks the same entries again.
+            foreach (object pObj in _clean_up_list)
+            {
+                pDisp = pObj as IDisposable;
+
+                if (pDisp != null)
+                    pDisp.Dispose();
+            }
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                // Cleanup runs only on explicit Dispose. This class has no finalizer, so a context
+                // that is never disposed leaves its nodes to their own finalizers.
+                _cleanup();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public partial class UnicodeMarshaler
+        {
+        }
+
+        public partial class AnsiMarshaler
+        {
+        }
+    }
+
+    internal class NativeBuffer : context_node_base, IDisposable
+    {
+        private unsafe sbyte* _ptr;
+
+        /// <summary>
+        /// The finalizer frees the buffer as a fallback when Dispose is never called.
+        /// </summary>
+        ~NativeBuffer()
+        {
+            Dispose(false);
+        }
+
+        private void DisposeManaged()
+        {
+            FreeBuffer();
+        }
+
+        private unsafe void FreeBuffer()
+        {
+            // _ptr is never reset to null after freeing, so only one Dispose or finalizer run
+            // should reach this call.
+            if (_ptr != null)
+            {
+                NativeMethods.Free(_ptr);
+            }
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                DisposeManaged();
+            }
+            else
+            {
+                FreeBuffer();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+    internal class NativeString : context_node_base, IDisposable
+    {
+        private IntPtr _ip;
+
+        public unsafe NativeString(char** _to_object, string _from_object)
+        {
+            // The buffer is allocated with StringToHGlobalUni, so it must be released with
+            // FreeHGlobal, as FreeHandle does. A null input yields IntPtr.Zero, which the check in
+            // FreeHandle skips.
+            IntPtr s = Marshal.StringToHGlobalUni(_from_object);
+            _ip = s;
+            *_to_object = (char*)_ip.ToPointer();
+        }
+
+        ~NativeString()
+        {
+            Dispose(false);
+        }
+
+        private void DisposeManaged()
+        {
+            FreeHandle();
+        }
+
+        private void FreeHandle()
+        {
+            // _ip is left set after FreeHGlobal, so freeing relies on Dispose running once.
+            // SuppressFinalize stops the finalizer from running after it.
+            if (_ip != IntPtr.Zero)
+            {
+                Marshal.FreeHGlobal(_ip);
+            }
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                DisposeManaged();
+            }
+            else
+            {
+                FreeHandle();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
