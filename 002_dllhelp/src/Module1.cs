@@ -3,6 +3,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime;
 using System.Runtime.InteropServices;
 using System.Security;
+using static dllhelp.CSMath;
 
 
 internal partial class Module1
@@ -130,18 +131,18 @@ internal partial class Module1
 	public static extern unsafe int LoadSamplesToDB(char* binFileName, char* dbFileName);
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint param0);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public static extern unsafe long _time64(long* _Time);
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("oleaut32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SafeArrayUnaccessData(tagSAFEARRAY* psa);
@@ -153,28 +154,28 @@ internal partial class Module1
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("oleaut32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	public static extern unsafe int SafeArrayAccessData(tagSAFEARRAY* psa, void** ppvData);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("oleaut32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern unsafe int SafeArrayGetElement(tagSAFEARRAY* parray, int* rgIndices, void* pv);
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	public static extern float NAN_FilterNANs(float datum, float errorValue);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	public static extern float NAN_ConvertLong24(int datum);
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern float NAN_ConvertLong(int datum);
@@ -182,45 +183,45 @@ internal partial class Module1
 	
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	public static extern float NAN_GetErrorCode(float datum);
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int NAN_IsNAN(float datum);
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern UDTAPI11Data Flow_API11_Turbine_Calculate(int flowModuleHandle, float absPressure, float temperature, float specificGravity, float relativeDensity, float specificHeatRatio);
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern UDTTurbineData Flow_Turbine_Calculate(int flowModuleHandle, float absPressure, float temperature, float specificGravity, float relativeDensity, float specificHeatRatio);
 	
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern int Flow_Turbine_SetConditions(int flowModuleHandle);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern void Liquid_Release(int flowModuleHandle);
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern double Liquid_CalculateVolumeCorrection(int flowModuleHandle, double pressure, double temperature);
 	
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint Liquid_API11_GetErrorStatus(int handle);
 	
@@ -228,40 +229,40 @@ internal partial class Module1
 	/// <summary>
 	/// The parameter named unused_must_be_zero should be passed as 0.
 	/// </summary>
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int Liquid_API11_SetConditions(int flowModuleHandle, int unused_must_be_zero, double MPd, double refTemperature, double refPressure, double temperaturePercentage, int dTInputType, double dTInput);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern int Liquid_GetDummyCorrector();
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void Flow_Release(int flowModuleHandle);
 	
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern UDTGasData GasFlow_VCone_Calculate(int flowModuleHandle, float AbsPressure, float temperature, float Cf, float Rd);
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern UDTGasData GasFlow_Turbine_Calculate(int flowModuleID, float absolutePressure, float upstreamTemperature, float specificGravity, float relativeDensity, float specificHeatRatio);
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern UDTGasData GasFlow_Orifice_Calculate(int flowModuleHandle, float adjustedPressureDrop, float upstreamPressureValue, float temperature, float specificGravity);
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern int GasFlow_VCone_SetConditions(int moduleHandle, int DPUnit, float a, float b, float c, float d, float g, float h, float i, float j, sbyte conicalBasis);
@@ -270,28 +271,28 @@ internal partial class Module1
 	/// unusedZero follows the same rule and is passed as 0.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern int GasFlow_Turbine_SetConditions(int flowModuleID, int unusedZero);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	public static extern int GasFlow_Orifice_SetConditions(int flowModuleHandle, int DPUnit, float a, float b, float c, float d, float e, float f, sbyte DPReferenceMidPoint, float g, float h);
 	
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern void EOS_Release(int handle);
 	
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern float EOS_CalculateCompressionFactor(int handle, float Pa, float Tk);
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void EOS_AGA8_gross_SetConditions(int eosHandle, float flowingTemperature, int unused);
@@ -303,28 +304,28 @@ internal partial class Module1
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	public static extern unsafe int EOS_WARK_SetGasComposition(tagSAFEARRAY** gcValues);
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern unsafe int EOS_AGA8_92dc_SetGasComposition(tagSAFEARRAY** gcValues);
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("oleaut32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern unsafe int SafeArrayDestroy(tagSAFEARRAY* psa);
 	
 	
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int EOS_AGA8_gross_SetGasComposition(tagSAFEARRAY** gas_comp_array);
 	
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("oleaut32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SafeArrayPutElement(tagSAFEARRAY* parray, int* rgIndices, void* pv);
 	
@@ -334,7 +335,7 @@ internal partial class Module1
 	/// SafeArrayPutElement/GetElement are relative to that bound.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("oleaut32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern unsafe tagSAFEARRAY* SafeArrayCreateVector(ushort vt, int lLbound, uint cElements);
 	
@@ -343,7 +344,7 @@ internal partial class Module1
 	/// Returns the fractional part and stores the integer part in *_Y. Both have the sign of _X;
 	/// for -2.5 that gives -0.5 and -2.0.
 	/// </summary>
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern unsafe double modf(double _X, double* _Y);
@@ -354,7 +355,7 @@ internal partial class Module1
 	/// returns the required buffer size instead of converting.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+	[DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int WideCharToMultiByte(uint CodePage, uint dwFlags, char* lpWideCharStr, int cchWideChar, sbyte* lpMultiByteStr, int cbMultiByte, sbyte* lpDefaultChar, int* lpUsedDefaultChar);
 
@@ -454,4 +455,36 @@ internal partial class Module1
 	{
 		return (uint)(*(int*)s);
 	}
+
+	/// <summary>
+	/// Stores the date and time as seconds since 1990-01-01 00:00, the count that the other
+	/// overloads store.
+	/// </summary>
+	internal unsafe static void SetSolmeTroTime(SolmeTroTime* s, int year, int month, int day, int hour, int minute, int second)
+	{
+		*(int*)s = (int)(new System.DateTime(year, month, day, hour, minute, second) - new System.DateTime(1990, 1, 1)).TotalSeconds;
+	}
+
+	/// <summary>
+	/// Frees a buffer that AnsiMarshaler allocated.
+	/// </summary>
+	internal unsafe static void Free(void* p)
+	{
+		Marshal.FreeHGlobal((System.IntPtr)p);
+	}
+}
+
+/// <summary>
+/// A native SAFEARRAY, used only through pointers.
+/// </summary>
+internal struct tagSAFEARRAY
+{
+}
+
+/// <summary>
+/// One 32-bit value, read and written as an int at offset 0.
+/// </summary>
+internal struct SolmeTroTime
+{
+	internal int value;
 }

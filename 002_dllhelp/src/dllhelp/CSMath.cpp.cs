@@ -66,7 +66,7 @@ namespace dllhelp
         {
             // The handle must come from an EOS gas object that has not yet been released. The
             // condition value is passed through unchecked, so only 0 or 1 is meaningful.
-            NativeMethods.EOS_AGA8_gross_SetConditions(gas_handle, gr, condition);
+            Module1.EOS_AGA8_gross_SetConditions(gas_handle, gr, condition);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace dllhelp
         {
             // The result may be a NaN-coded error rather than a number. Check it with NAN_IsNAN or
             // NAN_GetErrorCode before using it in flow math.
-            float ans = NativeMethods.EOS_CalculateCompressionFactor(gas_handle, temp_K, pressure_MPa);
+            float ans = Module1.EOS_CalculateCompressionFactor(gas_handle, temp_K, pressure_MPa);
             return ans;
         }
 
@@ -92,7 +92,7 @@ namespace dllhelp
         {
             // After this call the handle is dead. Any later EOS or GasFlow call with the same
             // handle relies on the native side to reject it.
-            NativeMethods.EOS_Release(gas_handle);
+            Module1.EOS_Release(gas_handle);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace dllhelp
             // orificeOptions is a bit field narrowed to sbyte, so only the low bits listed in the
             // summary fit. Diameters are given at their own reference temperatures, and the native
             // side corrects them with the expansion coefficients.
-            int ans = NativeMethods.GasFlow_Orifice_SetConditions(gas_handle, baseCondition, diameter_orifice, expansion_orifice, reference_orifice, diameter_meter, expansion_meter, reference_meter, orificeOptions, viscosity, isentropic_exponent);
+            int ans = Module1.GasFlow_Orifice_SetConditions(gas_handle, baseCondition, diameter_orifice, expansion_orifice, reference_orifice, diameter_meter, expansion_meter, reference_meter, orificeOptions, viscosity, isentropic_exponent);
             return ans;
         }
 
@@ -128,7 +128,7 @@ namespace dllhelp
         {
             // Only the base condition is configured here. The return is a status code, 0 on
             // success, as with the other GasFlow set-up calls.
-            int ans = NativeMethods.GasFlow_Turbine_SetConditions(gas_handle, baseCondition);
+            int ans = Module1.GasFlow_Turbine_SetConditions(gas_handle, baseCondition);
             return ans;
         }
 
@@ -151,7 +151,7 @@ namespace dllhelp
         {
             // Values are passed straight through. The 0.60 to 1.00 range for discharge_coefficient
             // is not enforced in this wrapper.
-            int ans = NativeMethods.GasFlow_VCone_SetConditions(gas_handle, baseCondition, diameter_cone, expansion_cone, reference_cone, diameter_meter, expansion_meter, reference_meter, discharge_coefficient, isentropic_exponent, ddt);
+            int ans = Module1.GasFlow_VCone_SetConditions(gas_handle, baseCondition, diameter_cone, expansion_cone, reference_cone, diameter_meter, expansion_meter, reference_meter, discharge_coefficient, isentropic_exponent, ddt);
             return ans;
         }
 
@@ -163,7 +163,7 @@ namespace dllhelp
         {
             // A returned 0 means failure. A nonzero handle must later be freed with
             // Liquid_Release.
-            int ans = NativeMethods.Liquid_GetDummyCorrector();
+            int ans = Module1.Liquid_GetDummyCorrector();
             return ans;
         }
 
@@ -190,7 +190,7 @@ namespace dllhelp
 
             // The alpha60 unit and value are passed as 0, meaning unspecified, so the commodity
             // alone selects the correction table.
-            int ans = NativeMethods.Liquid_API11_SetConditions(commodity, 0, 0, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
+            int ans = Module1.Liquid_API11_SetConditions(commodity, 0, 0, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
             return ans;
         }
 
@@ -211,7 +211,7 @@ namespace dllhelp
         {
             // Commodity 0 marks it as unspecified, so the native side must rely on alpha60_unit
             // and alpha60 instead. No range check is done here.
-            int ans = NativeMethods.Liquid_API11_SetConditions(0, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
+            int ans = Module1.Liquid_API11_SetConditions(0, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
             return ans;
         }
 
@@ -233,7 +233,7 @@ namespace dllhelp
         {
             // Unlike the two-argument commodity overload, commodity is not range-checked here.
             // Out-of-range values reach native code as they are.
-            int ans = NativeMethods.Liquid_API11_SetConditions(commodity, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
+            int ans = Module1.Liquid_API11_SetConditions(commodity, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
             return ans;
         }
 
@@ -257,7 +257,7 @@ namespace dllhelp
         {
             // Test each flag with a bitwise AND; several range bits can be set at once. For
             // example, a status of 0x09 has both Bit0 and Bit3 set.
-            uint ans = NativeMethods.Liquid_API11_GetErrorStatus(liquid_handle);
+            uint ans = Module1.Liquid_API11_GetErrorStatus(liquid_handle);
             return ans;
         }
 
@@ -272,7 +272,7 @@ namespace dllhelp
         {
             // press_MPa_gauge is gauge pressure, while the set-up call takes absolute observed
             // pressure. Do not pass the same value to both without conversion.
-            double ans = NativeMethods.Liquid_CalculateVolumeCorrection(liquid_handle, temp_K, press_MPa_gauge);
+            double ans = Module1.Liquid_CalculateVolumeCorrection(liquid_handle, temp_K, press_MPa_gauge);
             return ans;
         }
 
@@ -284,7 +284,7 @@ namespace dllhelp
         {
             // The same release call serves both liquid correctors and turbine meter objects
             // created through Flow_Turbine_SetConditions' liquid handle.
-            NativeMethods.Liquid_Release(liquid_handle);
+            Module1.Liquid_Release(liquid_handle);
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace dllhelp
         {
             // The liquid handle must stay valid for as long as the returned flow handle is in use.
             // Free the flow handle with Flow_Release.
-            int ans = NativeMethods.Flow_Turbine_SetConditions(liquid_handle);
+            int ans = Module1.Flow_Turbine_SetConditions(liquid_handle);
             return ans;
         }
 
@@ -306,7 +306,7 @@ namespace dllhelp
         /// <param name="flow_handle"> Handle of target flow Class</param>
         public static void Flow_Release(int flow_handle)
         {
-            NativeMethods.Flow_Release(flow_handle);
+            Module1.Flow_Release(flow_handle);
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace dllhelp
         public static int NAN_IsNAN(float value)
         {
             // Any nonzero result means NaN, so test against 0 rather than against 1.
-            int ans = NativeMethods.NAN_IsNAN(value);
+            int ans = Module1.NAN_IsNAN(value);
             return ans;
         }
 
@@ -330,7 +330,7 @@ namespace dllhelp
         {
             // Returns an ordinary float when the input carries no error code; only NaN-coded
             // inputs give an error result.
-            float ans = NativeMethods.NAN_GetErrorCode(value);
+            float ans = Module1.NAN_GetErrorCode(value);
             return ans;
         }
 
@@ -343,7 +343,7 @@ namespace dllhelp
         {
             // The whole 32-bit integer is packed into the NaN payload. Use NAN_GetErrorCode to
             // read it back.
-            float ans = NativeMethods.NAN_ConvertLong(value);
+            float ans = Module1.NAN_ConvertLong(value);
             return ans;
         }
 
@@ -356,7 +356,7 @@ namespace dllhelp
         {
             // Only the low 24 bits are meant to be encoded; callers should keep values within that
             // range.
-            float ans = NativeMethods.NAN_ConvertLong24(value);
+            float ans = Module1.NAN_ConvertLong24(value);
             return ans;
         }
 
@@ -370,7 +370,7 @@ namespace dllhelp
         {
             // Use this to replace error-coded results with a fallback before summing or averaging,
             // since NaN spreads through arithmetic.
-            float ans = NativeMethods.NAN_FilterNANs(value, substitute);
+            float ans = Module1.NAN_FilterNANs(value, substitute);
             return ans;
         }
     }

@@ -67,16 +67,39 @@ namespace msclr.interop
 
         public partial class UnicodeMarshaler
         {
+            /// <summary>
+            /// Returns a native UTF-16 copy of _from that the clean-up list owns.
+            /// </summary>
+            internal static unsafe char* marshal_as(ref string _from, LinkedList<object> _clean_up_list)
+            {
+                char* s;
+                _clean_up_list.AddLast(new NativeString(&s, _from));
+                return s;
+            }
         }
 
         public partial class AnsiMarshaler
         {
+            /// <summary>
+            /// Returns a native single-byte copy of _from that the clean-up list owns.
+            /// </summary>
+            internal static unsafe sbyte* marshal_as(ref string _from, LinkedList<object> _clean_up_list)
+            {
+                sbyte* s = (sbyte*)Marshal.StringToHGlobalAnsi(_from).ToPointer();
+                _clean_up_list.AddLast(new NativeBuffer(s));
+                return s;
+            }
         }
     }
 
     internal class NativeBuffer : context_node_base, IDisposable
     {
         private unsafe sbyte* _ptr;
+
+        public unsafe NativeBuffer(sbyte* ptr)
+        {
+            _ptr = ptr;
+        }
 
         /// <summary>
         /// The finalizer frees the buffer as a fallback when Dispose is never called.
@@ -97,7 +120,7 @@ namespace msclr.interop
             // should reach this call.
             if (_ptr != null)
             {
-                NativeMethods.Free(_ptr);
+                Module1.Free(_ptr);
             }
         }
 
