@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Data;
 using System.Collections.Generic;
+using static blobman.VC_Wrapper;
 
 namespace blobman
 {
@@ -415,9 +416,9 @@ namespace blobman
         {
             get
             {
-                // Seconds and milliseconds are added as doubles and then narrowed to float before
-                // conversion, so large second counts lose sub-second precision.
-                unsafe { return CSTime2DateTime((float)((double)binf_TestTimeSecs(_binf) + (double)binf_TestTimeMilsecs(_binf))); }
+                // Seconds and milliseconds are added as doubles, which keep the millisecond for
+                // any tool time.
+                unsafe { return CSTime2DateTime((double)binf_TestTimeSecs(_binf) + (double)binf_TestTimeMilsecs(_binf)); }
             }
         }
 
