@@ -45,7 +45,6 @@ static struct object *create(int kind)
 {
     for (int i = 0; i < MAX_HANDLES; i++)
         if (objects[i].kind == FREE) {
-            memset(&objects[i], 0, sizeof objects[i]);
             objects[i].handle = ++last_handle;
             objects[i].kind = kind;
             return &objects[i];
@@ -135,10 +134,7 @@ void Liquid_Release(int handle) { release(handle); }
 int Flow_Turbine_SetConditions(int liquid_handle)
 {
     struct object *o = find(liquid_handle);
-    if (o && o->kind != FLOW)
-        o = create(FLOW);
-    else
-        o = 0;
+    o = o && o->kind != FLOW ? create(FLOW) : 0;
     return o ? o->handle : 0;
 }
 

@@ -54,11 +54,8 @@ namespace blobman
 
 		public static void binf_Destroy(CBinfileManager* b)
 		{
-			if (b->size > 0)
-			{
-				Marshal.FreeHGlobal((IntPtr)b->data);
-				Marshal.FreeHGlobal((IntPtr)b->flags);
-			}
+			Marshal.FreeHGlobal((IntPtr)b->data);
+			Marshal.FreeHGlobal((IntPtr)b->flags);
 			Marshal.FreeHGlobal((IntPtr)b);
 		}
 
@@ -88,24 +85,15 @@ namespace blobman
 			return v;
 		}
 
+		// at most maxChars characters of width bytes, up to a NUL, copied as they are stored
 		static _bstr_t* Text(byte* src, int size, int pos, int width, int maxChars)
 		{
-			byte* text = (byte*)Marshal.AllocHGlobal((Math.Max(maxChars, 0) + 1) * width);
-			int n;
-			for (n = 0; n < maxChars; n++)
-			{
-				ulong c = Read(src, size, pos + n * width, width);
-				if (c == 0)
-					break;
-				if (width == 1)
-					text[n] = (byte)c;
-				else
-					((char*)text)[n] = (char)c;
-			}
-			if (width == 1)
-				text[n] = 0;
-			else
-				((char*)text)[n] = '\0';
+			int n = 0;
+			while (n < maxChars && Read(src, size, pos + n * width, width) != 0)
+				n++;
+			byte* text = (byte*)Marshal.AllocHGlobal((n + 1) * width);
+			for (int i = 0; i < (n + 1) * width; i++)
+				text[i] = i < n * width ? (byte)Read(src, size, pos + i, 1) : (byte)0;
 			return (_bstr_t*)text;
 		}
 
