@@ -84,4 +84,15 @@ public class CSMathTests
         Assert.NotEqual(0, CSMath.GasFlow_VCone_SetConditions(1, 0, 0.05f, 1.6e-5f, 293.15f, 0.1f, 1.1e-5f, 293.15f, 0.8f, 1.3f, 0));
         Assert.NotEqual(0, CSMath.NAN_IsNAN(CSMath.EOS_CalculateCompressionFactor(1, 300f, 5f)));
     }
+
+    [Fact]
+    public unsafe void MarshalContextFreesItsStringsOnce()
+    {
+        var context = new msclr.interop.marshal_context();
+        string text = "depth";
+        Assert.Equal(text, new string(context.MarshalUnicode(ref text)));
+        Assert.Equal(text, new string(context.MarshalAnsi(ref text)));
+        context.Dispose();
+        context.Dispose();
+    }
 }

@@ -38,8 +38,8 @@ namespace msclr.interop
         {
             IDisposable pDisp;
 
-            // Entries that are not IDisposable are skipped silently. The list is not cleared
-            // afterward, so a second Dispose walks the same entries again.
+            // Entries that are not IDisposable are skipped silently. The list is cleared
+            // afterward, so a second Dispose frees nothing again.
             foreach (object pObj in _clean_up_list)
             {
                 pDisp = pObj as IDisposable;
@@ -47,6 +47,7 @@ namespace msclr.interop
                 if (pDisp != null)
                     pDisp.Dispose();
             }
+            _clean_up_list.Clear();
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool isDisposing)
@@ -116,11 +117,11 @@ namespace msclr.interop
 
         private unsafe void FreeBuffer()
         {
-            // _ptr is never reset to null after freeing, so only one Dispose or finalizer run
-            // should reach this call.
+            // _ptr is reset to null after freeing, so a second Dispose frees nothing.
             if (_ptr != null)
             {
                 Module1.Free(_ptr);
+                _ptr = null;
             }
         }
 
@@ -169,11 +170,12 @@ namespace msclr.interop
 
         private void FreeHandle()
         {
-            // _ip is left set after FreeHGlobal, so freeing relies on Dispose running once.
+            // _ip is reset after FreeHGlobal, so a second Dispose frees nothing.
             // SuppressFinalize stops the finalizer from running after it.
             if (_ip != IntPtr.Zero)
             {
                 Marshal.FreeHGlobal(_ip);
+                _ip = IntPtr.Zero;
             }
         }
 
