@@ -522,12 +522,11 @@ namespace blobman
 
                 // The byte five past the record start holds the block count that sizes the
                 // payload; the payload itself starts 14 bytes into the record.
-                sbyte n = (sbyte)binf.GetChar(0, (int)recordOffset + 5);
+                byte n = binf.GetChar(0, (int)recordOffset + 5);
 
                 // Payload length grows by 32 bytes per block count beyond the first: a count of 1
-                // gives 18 bytes, a count of 3 gives 82. The count byte is read as signed, so a
-                // count of 0 gives -14 and values above 127 also go negative.
-                int numBytes = ((n - 1) * 32) + 18 ;
+                // gives 18 bytes, a count of 3 gives 82. A count of 0 has no payload.
+                int numBytes = n == 0 ? 0 : ((n - 1) * 32) + 18 ;
 
                 // Unlike the typed getters, this passes the record offset straight to the
                 // two-argument GetData with no page, so the offset is taken as already absolute.
@@ -564,10 +563,10 @@ namespace blobman
                     // starts right after it.
                     sbyte n = (sbyte) binf.GetChar(0, (int)recordOffset + 14);
 
-                    sbyte m = (sbyte) binf.GetChar(0, (int)recordOffset +  5);
+                    byte m = binf.GetChar(0, (int)recordOffset +  5);
 
                     // Same size rule as Data, so each text read stays within the record's payload.
-                    int numBytes = ((m - 1) * 32) + 18 ; 
+                    int numBytes = m == 0 ? 0 : ((m - 1) * 32) + 18 ; 
 
                     switch (n)
                     {
