@@ -6,7 +6,7 @@
  *   A call with an unknown or released handle fails: 0, a non-zero status or a NaN-coded error.
  * - Liquid volume correction corrects for temperature only; pressure is not corrected for.
  * - No gas handle is ever handed out, so every gas and EOS call fails or does nothing.
- * Built into libcsmath.so by 002_dllhelp/dllhelp.csproj.
+ * Built into libcsmath.so by dllhelp/dllhelp.csproj.
  */
 #include <math.h>
 #include <stdint.h>
