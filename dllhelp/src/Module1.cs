@@ -133,7 +133,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern void Sleep(uint param0);
+	public static extern void Sleep(uint milliseconds);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
@@ -206,18 +206,18 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern int Flow_Turbine_SetConditions(int flowModuleHandle);
+	public static extern int Flow_Turbine_SetConditions(int liquid_handle);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern void Liquid_Release(int flowModuleHandle);
+	public static extern void Liquid_Release(int liquid_handle);
 	
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern double Liquid_CalculateVolumeCorrection(int flowModuleHandle, double pressure, double temperature);
+	public static extern double Liquid_CalculateVolumeCorrection(int liquid_handle, double temp_K, double press_MPa_gauge);
 	
 	
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -226,13 +226,10 @@ internal partial class Module1
 	public static extern uint Liquid_API11_GetErrorStatus(int handle);
 	
 	
-	/// <summary>
-	/// The parameter named unused_must_be_zero should be passed as 0.
-	/// </summary>
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern int Liquid_API11_SetConditions(int flowModuleHandle, int unused_must_be_zero, double MPd, double refTemperature, double refPressure, double temperaturePercentage, int dTInputType, double dTInput);
+	public static extern int Liquid_API11_SetConditions(int commodity, int alpha60_unit, double alpha60, double temp_observed_K, double press_observed_MPa, double temp_base_K, int density_type, double density);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
@@ -265,21 +262,18 @@ internal partial class Module1
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern int GasFlow_VCone_SetConditions(int moduleHandle, int DPUnit, float a, float b, float c, float d, float g, float h, float i, float j, sbyte conicalBasis);
+	public static extern int GasFlow_VCone_SetConditions(int gas_handle, int baseCondition, float diameter_cone, float expansion_cone, float reference_cone, float diameter_meter, float expansion_meter, float reference_meter, float discharge_coefficient, float isentropic_exponent, sbyte ddt);
 	
-	/// <summary>
-	/// unusedZero follows the same rule and is passed as 0.
-	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern int GasFlow_Turbine_SetConditions(int flowModuleID, int unusedZero);
+	public static extern int GasFlow_Turbine_SetConditions(int gas_handle, int baseCondition);
 	
 	
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
-	public static extern int GasFlow_Orifice_SetConditions(int flowModuleHandle, int DPUnit, float a, float b, float c, float d, float e, float f, sbyte DPReferenceMidPoint, float g, float h);
+	public static extern int GasFlow_Orifice_SetConditions(int gas_handle, int baseCondition, float diameter_orifice, float expansion_orifice, float reference_orifice, float diameter_meter, float expansion_meter, float reference_meter, sbyte orificeOptions, float viscosity, float isentropic_exponent);
 	
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
@@ -289,13 +283,13 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern float EOS_CalculateCompressionFactor(int handle, float Pa, float Tk);
+	public static extern float EOS_CalculateCompressionFactor(int gas_handle, float temp_K, float pressure_MPa);
 	
 	
 	[DllImport("csmath", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern void EOS_AGA8_gross_SetConditions(int eosHandle, float flowingTemperature, int unused);
+	public static extern void EOS_AGA8_gross_SetConditions(int gas_handle, float gr, int condition);
 	
 	
 	/// <summary>
