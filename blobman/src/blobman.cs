@@ -126,11 +126,10 @@ namespace blobman
         {
             unsafe 
             {
-            	string strRes = null;
             	_bstr_t* bstrRes = VC_Wrapper.binf_GetStringW(_binf, page, offset, maxChars);
             	// The native string is copied into a managed string before the native object is
             	// destroyed, so the result stays valid after destruction.
-            	strRes = new string(VC_Wrapper.bstr_AsWide(bstrRes));
+            	string strRes = new string(VC_Wrapper.bstr_AsWide(bstrRes));
             	if (bstrRes != null)
             		VC_Wrapper.bstr_Destroy(bstrRes, 1u);
             	return strRes;
@@ -141,9 +140,8 @@ namespace blobman
         {
             unsafe 
             {
-            	string strRes = null;
             	_bstr_t* bstrRes = VC_Wrapper.binf_GetStringA(_binf, page, offset, maxChars);
-            	strRes = new string(VC_Wrapper.bstr_AsAnsi(bstrRes));
+            	string strRes = new string(VC_Wrapper.bstr_AsAnsi(bstrRes));
             	if (bstrRes != null)
             		VC_Wrapper.bstr_Destroy(bstrRes, 1u);
             	return strRes;
@@ -418,7 +416,7 @@ namespace blobman
             {
                 // Seconds and milliseconds are added as doubles, which keep the millisecond for
                 // any tool time.
-                unsafe { return CSTime2DateTime((double)binf_TestTimeSecs(_binf) + (double)binf_TestTimeMilsecs(_binf)); }
+                unsafe { return CSTime2DateTime(binf_TestTimeSecs(_binf) + binf_TestTimeMilsecs(_binf)); }
             }
         }
 
@@ -427,9 +425,8 @@ namespace blobman
             get
             {
                 unsafe {
-                	string strRes = null;
                 	_bstr_t* bstrRes = VC_Wrapper.binf_Serialnumber(_binf);
-                	strRes = new string(VC_Wrapper.bstr_AsWide(bstrRes));
+                	string strRes = new string(VC_Wrapper.bstr_AsWide(bstrRes));
                 	if (bstrRes != null)
                 		VC_Wrapper.bstr_Destroy(bstrRes, 1u);
                 	return strRes;
@@ -442,17 +439,15 @@ namespace blobman
 
         public Dictionary<DateTime, Dictionary<int, float>> ProcessSamples()
         {
-            Dictionary<DateTime, Dictionary<int, float>> dupm = null;
-
-            dupm = new Dictionary<DateTime, Dictionary<int, float>>();
+            Dictionary<DateTime, Dictionary<int, float>> samples = new Dictionary<DateTime, Dictionary<int, float>>();
             unsafe
             {
                 // With no native reader the result is an empty dictionary, never null.
                 if (_binf != null)
-                    LoadSamples(_binf, dupm);
+                    LoadSamples(_binf, samples);
             }
 
-            return dupm;
+            return samples;
         }
 
         /// <summary>
@@ -518,8 +513,6 @@ namespace blobman
         {
             get
             {
-                byte[] retval = null;
-
                 // The byte five past the record start holds the block count that sizes the
                 // payload; the payload itself starts 14 bytes into the record.
                 byte n = binf.GetChar(0, (int)recordOffset + 5);
@@ -530,9 +523,7 @@ namespace blobman
 
                 // Unlike the typed getters, this passes the record offset straight to the
                 // two-argument GetData with no page, so the offset is taken as already absolute.
-                retval = binf.GetData((int)recordOffset + 14, numBytes);
-
-                return retval;
+                return binf.GetData((int)recordOffset + 14, numBytes);
             }
         }
 
@@ -546,14 +537,12 @@ namespace blobman
                 // uppercase hex digits per payload byte.
                 if (Type != 0)
                 {
-                    byte[] dedata = null;
-
-                    dedata = Data;
+                    byte[] data = Data;
 
                     System.Text.StringBuilder  sb = new System.Text.StringBuilder();
 
-                    for (int i = 0; i < dedata.Length; i++)
-                        sb.AppendFormat("{0:X2}", dedata[i]);
+                    for (int i = 0; i < data.Length; i++)
+                        sb.AppendFormat("{0:X2}", data[i]);
 
                     retval = sb.ToString();
                 }
@@ -561,7 +550,7 @@ namespace blobman
                 {
                     // For text records the first payload byte selects the encoding and the text
                     // starts right after it.
-                    sbyte n = (sbyte) binf.GetChar(0, (int)recordOffset + 14);
+                    byte n = binf.GetChar(0, (int)recordOffset + 14);
 
                     byte m = binf.GetChar(0, (int)recordOffset +  5);
 

@@ -377,7 +377,7 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static SolmeTroTime* InitSolmeTroTime(SolmeTroTime* s, SolmeTroTime* csTime)
 	{
-		*(int*)s = *(int*)((void*)csTime);
+		*(int*)s = *(int*)csTime;
 		return s;
 	}
 	
@@ -425,9 +425,9 @@ internal partial class Module1
 	{
 		// Returns the day of the month, always 1 to 7. Year*6+2-Year/4 is reduced mod 7 and
 		// shifted by one. For 2000: 12000+2-500 = 11502, and 11502 mod 7 = 1, so the result is 2.
-		ushort num = (ushort)(Year * 6 + 2 - (int)Year / 4);
+		ushort num = (ushort)(Year * 6 + 2 - Year / 4);
 		// This is num mod 7 written as num - num/7*7, then plus 1, so the result lands in 1..7.
-		num = (ushort)(num - (int)num / 7 * 7 + 1);
+		num = (ushort)(num - num / 7 * 7 + 1);
 		return (sbyte)num;
 	}
 	
@@ -435,9 +435,9 @@ internal partial class Module1
 	{
 		// Returns the day of the month, always 25 to 31. It is 31 minus (Year*5/4+1) mod 7. For
 		// 2000: 2500+1 = 2501, and 2501 mod 7 = 2, so the result is 29.
-		ushort num = (ushort)((int)Year * 5 / 4 + 1);
+		ushort num = (ushort)(Year * 5 / 4 + 1);
 		// The result stays in 25..31, so the cast to sbyte cannot overflow.
-		num = (ushort)(31 - (num - (int)num / 7 * 7));
+		num = (ushort)(31 - (num - num / 7 * 7));
 		return (sbyte)num;
 	}
 	

@@ -80,8 +80,7 @@ namespace dllhelp
         {
             // The result may be a NaN-coded error rather than a number. Check it with NAN_IsNAN or
             // NAN_GetErrorCode before using it in flow math.
-            float ans = Module1.EOS_CalculateCompressionFactor(gas_handle, temp_K, pressure_MPa);
-            return ans;
+            return Module1.EOS_CalculateCompressionFactor(gas_handle, temp_K, pressure_MPa);
         }
 
         /// <summary>
@@ -115,8 +114,7 @@ namespace dllhelp
             // orificeOptions is a bit field narrowed to sbyte, so only the low bits listed in the
             // summary fit. Diameters are given at their own reference temperatures, and the native
             // side corrects them with the expansion coefficients.
-            int ans = Module1.GasFlow_Orifice_SetConditions(gas_handle, baseCondition, diameter_orifice, expansion_orifice, reference_orifice, diameter_meter, expansion_meter, reference_meter, orificeOptions, viscosity, isentropic_exponent);
-            return ans;
+            return Module1.GasFlow_Orifice_SetConditions(gas_handle, baseCondition, diameter_orifice, expansion_orifice, reference_orifice, diameter_meter, expansion_meter, reference_meter, orificeOptions, viscosity, isentropic_exponent);
         }
 
         /// <summary>
@@ -128,8 +126,7 @@ namespace dllhelp
         {
             // Only the base condition is configured here. The return is a status code, 0 on
             // success, as with the other GasFlow set-up calls.
-            int ans = Module1.GasFlow_Turbine_SetConditions(gas_handle, baseCondition);
-            return ans;
+            return Module1.GasFlow_Turbine_SetConditions(gas_handle, baseCondition);
         }
 
         /// <summary>
@@ -151,8 +148,7 @@ namespace dllhelp
         {
             // Values are passed straight through. The 0.60 to 1.00 range for discharge_coefficient
             // is not enforced in this wrapper.
-            int ans = Module1.GasFlow_VCone_SetConditions(gas_handle, baseCondition, diameter_cone, expansion_cone, reference_cone, diameter_meter, expansion_meter, reference_meter, discharge_coefficient, isentropic_exponent, ddt);
-            return ans;
+            return Module1.GasFlow_VCone_SetConditions(gas_handle, baseCondition, diameter_cone, expansion_cone, reference_cone, diameter_meter, expansion_meter, reference_meter, discharge_coefficient, isentropic_exponent, ddt);
         }
 
         /// <summary>
@@ -163,8 +159,7 @@ namespace dllhelp
         {
             // A returned 0 means failure. A nonzero handle must later be freed with
             // Liquid_Release.
-            int ans = Module1.Liquid_GetDummyCorrector();
-            return ans;
+            return Module1.Liquid_GetDummyCorrector();
         }
 
         /// <summary>
@@ -190,8 +185,7 @@ namespace dllhelp
 
             // The alpha60 unit and value are passed as 0, meaning unspecified, so the commodity
             // alone selects the correction table.
-            int ans = Module1.Liquid_API11_SetConditions(commodity, 0, 0, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
-            return ans;
+            return Module1.Liquid_API11_SetConditions(commodity, 0, 0, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
         }
 
         /// <summary>
@@ -211,8 +205,7 @@ namespace dllhelp
         {
             // Commodity 0 marks it as unspecified, so the native side must rely on alpha60_unit
             // and alpha60 instead. No range check is done here.
-            int ans = Module1.Liquid_API11_SetConditions(0, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
-            return ans;
+            return Module1.Liquid_API11_SetConditions(0, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
         }
 
         /// <summary>
@@ -233,8 +226,7 @@ namespace dllhelp
         {
             // Unlike the two-argument commodity overload, commodity is not range-checked here.
             // Out-of-range values reach native code as they are.
-            int ans = Module1.Liquid_API11_SetConditions(commodity, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
-            return ans;
+            return Module1.Liquid_API11_SetConditions(commodity, alpha60_unit, alpha60, temp_observed_K, press_observed_MPa, temp_base_K, density_type, density);
         }
 
         /// <summary>
@@ -257,8 +249,7 @@ namespace dllhelp
         {
             // Test each flag with a bitwise AND; several range bits can be set at once. For
             // example, a status of 0x09 has both Bit0 and Bit3 set.
-            uint ans = Module1.Liquid_API11_GetErrorStatus(liquid_handle);
-            return ans;
+            return Module1.Liquid_API11_GetErrorStatus(liquid_handle);
         }
 
         /// <summary>
@@ -272,8 +263,7 @@ namespace dllhelp
         {
             // press_MPa_gauge is gauge pressure, while the set-up call takes absolute observed
             // pressure. Do not pass the same value to both without conversion.
-            double ans = Module1.Liquid_CalculateVolumeCorrection(liquid_handle, temp_K, press_MPa_gauge);
-            return ans;
+            return Module1.Liquid_CalculateVolumeCorrection(liquid_handle, temp_K, press_MPa_gauge);
         }
 
         /// <summary>
@@ -296,8 +286,7 @@ namespace dllhelp
         {
             // The liquid handle must stay valid for as long as the returned flow handle is in use.
             // Free the flow handle with Flow_Release.
-            int ans = Module1.Flow_Turbine_SetConditions(liquid_handle);
-            return ans;
+            return Module1.Flow_Turbine_SetConditions(liquid_handle);
         }
 
         /// <summary>
@@ -317,8 +306,7 @@ namespace dllhelp
         public static int NAN_IsNAN(float value)
         {
             // Any nonzero result means NaN, so test against 0 rather than against 1.
-            int ans = Module1.NAN_IsNAN(value);
-            return ans;
+            return Module1.NAN_IsNAN(value);
         }
 
         /// <summary>
@@ -330,8 +318,7 @@ namespace dllhelp
         {
             // Returns an ordinary float when the input carries no error code; only NaN-coded
             // inputs give an error result.
-            float ans = Module1.NAN_GetErrorCode(value);
-            return ans;
+            return Module1.NAN_GetErrorCode(value);
         }
 
         /// <summary>
@@ -343,8 +330,7 @@ namespace dllhelp
         {
             // The whole 32-bit integer is packed into the NaN payload. Use NAN_GetErrorCode to
             // read it back.
-            float ans = Module1.NAN_ConvertLong(value);
-            return ans;
+            return Module1.NAN_ConvertLong(value);
         }
 
         /// <summary>
@@ -356,8 +342,7 @@ namespace dllhelp
         {
             // Only the low 24 bits are meant to be encoded; callers should keep values within that
             // range.
-            float ans = Module1.NAN_ConvertLong24(value);
-            return ans;
+            return Module1.NAN_ConvertLong24(value);
         }
 
         /// <summary>
@@ -370,8 +355,7 @@ namespace dllhelp
         {
             // Use this to replace error-coded results with a fallback before summing or averaging,
             // since NaN spreads through arithmetic.
-            float ans = Module1.NAN_FilterNANs(value, substitute);
-            return ans;
+            return Module1.NAN_FilterNANs(value, substitute);
         }
     }
 }

@@ -24,14 +24,12 @@ namespace msclr.interop
 
         public unsafe char* MarshalUnicode(ref string _from)
         {
-            char* s = UnicodeMarshaler.marshal_as(ref _from, _clean_up_list);
-            return s;
+            return UnicodeMarshaler.marshal_as(ref _from, _clean_up_list);
         }
 
         public unsafe sbyte* MarshalAnsi(ref string _from)
         {
-            sbyte* s = AnsiMarshaler.marshal_as(ref _from, _clean_up_list);
-            return s;
+            return AnsiMarshaler.marshal_as(ref _from, _clean_up_list);
         }
 
         void _cleanup()
@@ -153,8 +151,7 @@ namespace msclr.interop
             // The buffer is allocated with StringToHGlobalUni, so it must be released with
             // FreeHGlobal, as FreeHandle does. A null input yields IntPtr.Zero, which the check in
             // FreeHandle skips.
-            IntPtr s = Marshal.StringToHGlobalUni(_from_object);
-            _ip = s;
+            _ip = Marshal.StringToHGlobalUni(_from_object);
             *_to_object = (char*)_ip.ToPointer();
         }
 
